@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
-using UnityEngine.UI;
 using System;
 using System.Security.Cryptography;
 using System.Text;

@@ -1,0 +1,31 @@
+// Plays the engine's part: starts CytarenSdk on a GameObject, steps frames and calls its jobs as a
+// game would, and stops when Application.Quit is called.
+using System;
+using UnityEngine;
+
+static class Program {
+    static void Main(string[] args) {
+        var sdk = new GameObject("Game").AddComponent<CytarenSdk>();
+        Play(3);
+        Do("ShowBannerTop", sdk.ShowBannerTop);
+        Do("ShowBigNativeBottom", sdk.ShowBigNativeBottom);
+        Do("ShowInterstitial", sdk.ShowInterstitial);
+        Do("PlayVideo", () => CytarenSdk.PlayVideo(() => Debug.Log("reward: 100 coins")));
+        Do("CloseBanner", sdk.CloseBanner);
+        Do("OnQuitGame", sdk.OnQuitGame);
+    }
+
+    static void Do(string job, Action call) {
+        Console.WriteLine("> " + job);
+        call();
+        Play(1);
+    }
+
+    /// <summary>
+    /// Steps frames through seconds of game time; stops the program once the game has quit.
+    /// </summary>
+    static void Play(float seconds) {
+        for (int i = 0; i < seconds * 10 && Application.quitCount == 0; i++) Engine.Step(0.1f);
+        if (Application.quitCount > 0) Environment.Exit(0);
+    }
+}

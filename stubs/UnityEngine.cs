@@ -1,0 +1,238 @@
+// Stand-in for the Unity engine: only the members that CytarenSdk calls, and a small host API
+// (Application.platform, Engine.Step, Debug.logs, Application.quitCount) that the example and the
+// tests use in the engine's place.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+
+namespace UnityEngine {
+    public enum RuntimePlatform {
+        WindowsEditor, Android
+    }
+
+    public class Object {
+        internal bool destroyed;
+
+        public virtual string name { get; set; }
+
+        public static void Destroy(Object obj) {
+            obj.destroyed = true;
+        }
+
+        public static void DontDestroyOnLoad(Object target) {
+        }
+    }
+
+    public class Component : Object {
+        public GameObject gameObject { get; internal set; }
+
+        public override string name {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+    }
+
+    public class MonoBehaviour : Component {
+        internal bool started;
+        internal readonly List<(IEnumerator routine, Func<bool> due)> coroutines = new List<(IEnumerator, Func<bool>)>();
+
+        /// <summary>
+        /// Runs the routine to its first yield now; the engine resumes it once what it waits for is due.
+        /// </summary>
+        public void StartCoroutine(IEnumerator routine) {
+            if (!routine.MoveNext()) return;
+
+            int frame = Engine.frameCount;
+            float start = Time.time;
+            object wait = routine.Current;
+            Func<bool> due = () => Engine.frameCount > frame;
+            if (wait is WaitForSeconds seconds) due = () => Time.time - start >= seconds.seconds;
+            if (wait is WWW www) due = () => Engine.frameCount > frame && www.isDone;
+            coroutines.Add((routine, due));
+        }
+
+        internal void ResumeCoroutines() {
+            foreach (var coroutine in coroutines.ToList()) {
+                if (destroyed || gameObject.destroyed) return;
+                if (!coroutine.due()) continue;
+                coroutines.Remove(coroutine);
+                StartCoroutine(coroutine.routine);
+            }
+        }
+    }
+
+    public class GameObject : Object {
+        internal readonly List<MonoBehaviour> components = new List<MonoBehaviour>();
+
+        public GameObject(string name) {
+            this.name = name;
+            Engine.objects.Add(this);
+        }
+
+        public T AddComponent<T>() where T : MonoBehaviour, new() {
+            var component = new T { gameObject = this };
+            components.Add(component);
+            Engine.Send(component, "Awake");
+            return component;
+        }
+    }
+
+    /// <summary>
+    /// The host's part of the engine: each Step is one frame.
+    /// </summary>
+    public static class Engine {
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static int frameCount;
+
+        /// <summary>
+        /// Advances the clocks by seconds, then runs Start (once, before the first Update), Update,
+        /// the coroutines that are due and OnGUI on every live component.
+        /// </summary>
+        public static void Step(float seconds) {
+            frameCount++;
+            Time.time += seconds;
+            Time.unscaledTime += seconds;
+            foreach (var component in Live()) {
+                if (component.started) continue;
+                component.started = true;
+                Send(component, "Start");
+            }
+            foreach (var component in Live()) Send(component, "Update");
+            foreach (var component in Live()) component.ResumeCoroutines();
+            foreach (var component in Live()) Send(component, "OnGUI");
+        }
+
+        /// <summary>
+        /// Steps frames of a tenth of a second through seconds of game time.
+        /// </summary>
+        public static void Run(float seconds) {
+            for (int i = 0; i < Math.Round(seconds * 10); i++) Step(0.1f);
+        }
+
+        static List<MonoBehaviour> Live() {
+            return objects.Where(o => !o.destroyed).SelectMany(o => o.components).Where(c => !c.destroyed).ToList();
+        }
+
+        internal static void Send(MonoBehaviour component, string methodName) {
+            if (component.destroyed || component.gameObject.destroyed) return;
+
+            var method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            method?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null);
+        }
+    }
+
+    public static class Time {
+        public static float time { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+    }
+
+    public static class Debug {
+        public static readonly List<string> logs = new List<string>();
+
+        public static void Log(object message) {
+            Write(message);
+        }
+
+        public static void LogError(object message) {
+            Write("Error: " + message);
+        }
+
+        public static void LogFormat(string format, params object[] args) {
+            Write(string.Format(format, args));
+        }
+
+        static void Write(object message) {
+            logs.Add(message + "");
+            Console.WriteLine(message);
+        }
+    }
+
+    public static class Application {
+        public static RuntimePlatform platform = RuntimePlatform.WindowsEditor;
+        public static string version = "1.0";
+        public static int quitCount;
+
+        /// <summary>
+        /// Recorded only: the host stops once it sees quitCount above zero.
+        /// </summary>
+        public static void Quit() {
+            quitCount++;
+            Console.WriteLine("Application.Quit");
+        }
+    }
+
+    public class HeaderAttribute : Attribute {
+        public HeaderAttribute(string header) {
+        }
+    }
+
+    public class Texture : Object {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public class Texture2D : Texture {
+        readonly Color[] pixels;
+
+        public Texture2D(int width, int height) {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
+
+        public void SetPixel(int x, int y, Color color) {
+            pixels[y * width + x] = color;
+        }
+
+        public void Apply() {
+        }
+    }
+
+    public struct Color {
+        public float r, g, b, a;
+
+        public Color(float r, float g, float b, float a) {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static Color blue {
+            get { return new Color(0, 0, 1, 1); }
+        }
+    }
+
+    public class WaitForSeconds {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) {
+            this.seconds = seconds;
+        }
+    }
+
+    /// <summary>
+    /// A real HTTP GET, made when the WWW is created; error stays null on success.
+    /// </summary>
+    public class WWW {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+        public bool isDone { get; private set; }
+        public string error { get; private set; }
+        public string text { get; private set; } = string.Empty;
+
+        public WWW(string url) {
+            try {
+                var response = client.GetAsync(url).Result;
+                text = response.Content.ReadAsStringAsync().Result;
+                if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+            } catch (Exception e) {
+                error = e.GetBaseException().Message;
+            }
+            isDone = true;
+        }
+    }
+}
