@@ -10,6 +10,7 @@ static class Program {
         Do("ShowBannerTop", sdk.ShowBannerTop);
         Do("ShowBigNativeBottom", sdk.ShowBigNativeBottom);
         Do("ShowInterstitial", sdk.ShowInterstitial);
+        Do("click the interstitial's close button", () => GUI.Click(800, 120));
         Do("PlayVideo", () => CytarenSdk.PlayVideo(() => Debug.Log("reward: 100 coins")));
         Do("CloseBanner", sdk.CloseBanner);
         Do("OnQuitGame", sdk.OnQuitGame);
@@ -19,6 +20,7 @@ static class Program {
         Console.WriteLine("> " + job);
         call();
         Play(1);
+        if (GUI.drawn.Count > 0) Console.WriteLine("  drawn: " + string.Join("; ", GUI.drawn));
     }
 
     /// <summary>

@@ -284,7 +284,7 @@ public class CytarenSdk : MonoBehaviour {
     /// The plugin reports readiness as an int; any positive value counts as ready.
     /// </summary>
     public bool IsBigNativeAdReady() {
-        if (Application.platform != RuntimePlatform.Android || isNoAds) return false;
+        if (Application.platform != RuntimePlatform.Android || isNoAds) return isSimBigNativeLoaded;
 
         object[] param = new object[0];
         int result = UnityJo.CallStatic<int>("isBigNativeAdReady", param);
@@ -989,6 +989,9 @@ public class CytarenSdk : MonoBehaviour {
     }
 
     void SimAllAds() {
+        if (Application.platform == RuntimePlatform.Android) return;
+
+        CreateSimAdIfNecessary();
         SimShowInterstitial();
         SimPlayVideo();
         SimPlayFullVideo();
@@ -1011,31 +1014,63 @@ public class CytarenSdk : MonoBehaviour {
     }
 
     void SimShowInterstitial() {
+        SimAd("Interstitial", new Rect((Screen.width - simAd.width) / 2, (Screen.height - simAd.height) / 2, simAd.width, simAd.height), true);
     }
 
     void SimPlayVideo() {
+        SimAd("Video", new Rect(0, 0, Screen.width, Screen.height), true);
     }
 
     void SimPlayFullVideo() {
+        SimAd("FullVideo", new Rect(0, 0, Screen.width, Screen.height), true);
     }
 
     void SimShowBannerTop() {
+        SimAd("BannerTop", new Rect(0, 0, Screen.width, 100), false);
     }
 
     void SimShowBannerBottom() {
+        SimAd("BannerBottom", new Rect(0, Screen.height - 100, Screen.width, 100), false);
     }
 
     void SimShowBigNativeTop() {
+        SimAd("BigNativeTop", new Rect(0, 0, Screen.width, 300), false);
     }
 
     void SimShowBigNativeBottom() {
+        SimAd("BigNativeBottom", new Rect(0, Screen.height - 300, Screen.width, 300), false);
     }
 
+    /// <summary>
+    /// Draws simAd over rect while the ad is shown; a full-screen ad has a button that closes it.
+    /// </summary>
+    void SimAd(string adName, Rect rect, bool closable) {
+        if (!SimAdsStatus(adName)) return;
+
+        GUI.DrawTexture(rect, simAd);
+        if (closable && GUI.Button(new Rect(rect.x + rect.width - 100, rect.y, 100, 50), "X")) {
+            SimAdsStatus(adName, false);
+        }
+    }
+
+    /// <summary>
+    /// The ads that hold a screen edge conflict: all but tag are closed.
+    /// </summary>
     void CloseAllConflictAds(string tag) {
+        foreach (var adName in new string[] { "BannerTop", "BannerBottom", "BigNativeTop", "BigNativeBottom" }) {
+            if (adName != tag) SimAdsStatus(adName, false);
+        }
     }
 
+    /// <summary>
+    /// Stores status when one is given, and returns the ad's shown state, false for an ad never set.
+    /// </summary>
     static bool SimAdsStatus(string adName, bool? status = null) {
-        return false;
+        if (simAdsStatus == null) simAdsStatus = new Dictionary<string, bool>();
+        if (status != null) simAdsStatus[adName] = status.Value;
+
+        bool shown;
+        return simAdsStatus.TryGetValue(adName, out shown) && shown;
     }
 
     /// <summary>

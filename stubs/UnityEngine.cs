@@ -102,7 +102,9 @@ namespace UnityEngine {
             }
             foreach (var component in Live()) Send(component, "Update");
             foreach (var component in Live()) component.ResumeCoroutines();
+            GUI.drawn.Clear();
             foreach (var component in Live()) Send(component, "OnGUI");
+            GUI.click = null;
         }
 
         /// <summary>
@@ -203,6 +205,52 @@ namespace UnityEngine {
 
         public static Color blue {
             get { return new Color(0, 0, 1, 1); }
+        }
+    }
+
+    public struct Rect {
+        public float x, y, width, height;
+
+        public Rect(float x, float y, float width, float height) {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public override string ToString() {
+            return "(" + x + ", " + y + ", " + width + ", " + height + ")";
+        }
+    }
+
+    public static class Screen {
+        public static int width = 1280;
+        public static int height = 720;
+    }
+
+    /// <summary>
+    /// Keeps what the last frame's OnGUI drew; a host's Click is answered by the next Button under it.
+    /// </summary>
+    public static class GUI {
+        public static readonly List<string> drawn = new List<string>();
+        internal static (float x, float y)? click;
+
+        public static void Click(float x, float y) {
+            click = (x, y);
+        }
+
+        public static void DrawTexture(Rect position, Texture image) {
+            drawn.Add("Texture " + position);
+        }
+
+        public static bool Button(Rect position, string text) {
+            drawn.Add("Button " + text + " " + position);
+            if (click == null) return false;
+
+            var (x, y) = click.Value;
+            if (x < position.x || x > position.x + position.width || y < position.y || y > position.y + position.height) return false;
+            click = null;
+            return true;
         }
     }
 
