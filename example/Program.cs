@@ -1,10 +1,21 @@
 // Plays the engine's part: starts CytarenSdk on a GameObject, steps frames and calls its jobs as a
-// game would, and stops when Application.Quit is called.
+// game would, and stops when Application.Quit is called. Arguments "android SDK_TYPE [noads]"
+// start it on the device stand-in instead of the editor.
 using System;
+using System.Linq;
+using android.app;
+using com.unity3d.player;
 using UnityEngine;
 
 static class Program {
     static void Main(string[] args) {
+        if (args.FirstOrDefault() == "android") {
+            Application.platform = RuntimePlatform.Android;
+            UnityPlayerActivity.sdkType = args.ElementAtOrDefault(1) ?? "OPPO";
+            UnityPlayerActivity.metaData["SDK_TYPE"] = UnityPlayerActivity.sdkType;
+            UnityPlayerActivity.noAds = args.Contains("noads");
+            UnityPlayerActivity.analysisKey = "example-key";
+        }
         var sdk = new GameObject("Game").AddComponent<CytarenSdk>();
         Play(3);
         Do("ShowBannerTop", sdk.ShowBannerTop);
@@ -14,6 +25,7 @@ static class Program {
         Do("PlayVideo", () => CytarenSdk.PlayVideo(() => Debug.Log("reward: 100 coins")));
         Do("CloseBanner", sdk.CloseBanner);
         Do("OnQuitGame", sdk.OnQuitGame);
+        Do("press 确定", () => AlertDialog.shown?.press("确定"));
     }
 
     static void Do(string job, Action call) {

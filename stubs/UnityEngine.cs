@@ -86,15 +86,22 @@ namespace UnityEngine {
     public static class Engine {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static int frameCount;
+        static readonly List<(string objectName, string methodName, string message)> messages = new List<(string, string, string)>();
 
         /// <summary>
-        /// Advances the clocks by seconds, then runs Start (once, before the first Update), Update,
-        /// the coroutines that are due and OnGUI on every live component.
+        /// Advances the clocks by seconds, delivers the messages sent since the last frame, then runs
+        /// Start (once, before the first Update), Update, the coroutines that are due and OnGUI on
+        /// every live component.
         /// </summary>
         public static void Step(float seconds) {
             frameCount++;
             Time.time += seconds;
             Time.unscaledTime += seconds;
+            var due = messages.ToList();
+            messages.Clear();
+            foreach (var (objectName, methodName, message) in due) {
+                foreach (var component in Live().Where(c => c.name == objectName)) Send(component, methodName, message);
+            }
             foreach (var component in Live()) {
                 if (component.started) continue;
                 component.started = true;
@@ -118,11 +125,22 @@ namespace UnityEngine {
             return objects.Where(o => !o.destroyed).SelectMany(o => o.components).Where(c => !c.destroyed).ToList();
         }
 
-        internal static void Send(MonoBehaviour component, string methodName) {
+        /// <summary>
+        /// Delivers a message at the next frame to the GameObjects named objectName.
+        /// </summary>
+        internal static void SendMessage(string objectName, string methodName, string message) {
+            messages.Add((objectName, methodName, message));
+        }
+
+        /// <summary>
+        /// Calls the component's method of that name, with the message when it takes one.
+        /// </summary>
+        internal static void Send(MonoBehaviour component, string methodName, string message = null) {
             if (component.destroyed || component.gameObject.destroyed) return;
 
             var method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            method?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null);
+            var args = method?.GetParameters().Length == 1 ? new object[] { message } : null;
+            method?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using com.unity3d.player;
 using UnityEngine;
 
 namespace Tests {
@@ -8,6 +9,21 @@ namespace Tests {
     static class Game {
         public static CytarenSdk Start() {
             return new GameObject("Game").AddComponent<CytarenSdk>();
+        }
+
+        /// <summary>
+        /// Starts on the device stand-in, with sdkType as the plugin's answer and the SDK_TYPE meta-data.
+        /// </summary>
+        public static CytarenSdk StartOnDevice(string sdkType, bool noAds = false) {
+            Application.platform = RuntimePlatform.Android;
+            UnityPlayerActivity.sdkType = sdkType;
+            UnityPlayerActivity.metaData["SDK_TYPE"] = sdkType;
+            UnityPlayerActivity.noAds = noAds;
+            return Start();
+        }
+
+        public static int Called(string call) {
+            return UnityPlayerActivity.calls.Count(c => c == call);
         }
 
         /// <summary>
