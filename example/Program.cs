@@ -15,7 +15,10 @@ static class Program {
             UnityPlayerActivity.metaData["SDK_TYPE"] = UnityPlayerActivity.sdkType;
             UnityPlayerActivity.noAds = args.Contains("noads");
             UnityPlayerActivity.analysisKey = "example-key";
+            UnityPlayerActivity.serviceId = "example-service";
         }
+        var adModeServer = new AdModeServer("4");
+        CytarenSdk.adTypeServerUrl = adModeServer.url;
         var sdk = new GameObject("Game").AddComponent<CytarenSdk>();
         Play(3);
         Do("ShowBannerTop", sdk.ShowBannerTop);

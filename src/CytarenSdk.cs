@@ -120,6 +120,11 @@ public class CytarenSdk : MonoBehaviour {
     }
 
     /// <summary>
+    /// Base address of the ad-mode server that Get233AdType asks.
+    /// </summary>
+    public static string adTypeServerUrl = "http://203.0.113.10:8081";
+
+    /// <summary>
     /// Asks the server for the ad mode for this service id and app version. The body is parsed as
     /// an int, and anything unparsable becomes -1. 99 switches game ads off, so later Ersansan ad
     /// calls quit the app. 3 and 4 shorten the ad intervals (see interLimitTime). On a network
@@ -132,7 +137,7 @@ public class CytarenSdk : MonoBehaviour {
                 yield break;
             }
 
-            WWW www = new WWW("http://203.0.113.10:8081/game/getAdEnable/" + Ersansan.serviceId + "/" + Application.version);
+            WWW www = new WWW(adTypeServerUrl + "/game/getAdEnable/" + Ersansan.serviceId + "/" + Application.version);
             yield return www;
             if (www.isDone && string.IsNullOrEmpty(www.error)) {
                 int ing = -1;

@@ -7,7 +7,13 @@ namespace Tests {
     /// Starts CytarenSdk as a game does: a GameObject with the component added.
     /// </summary>
     static class Game {
+        /// <summary>
+        /// The ad-mode server that each start points at: a closed loopback port unless a test starts one.
+        /// </summary>
+        public static string adModeServer = "http://127.0.0.1:9";
+
         public static CytarenSdk Start() {
+            CytarenSdk.adTypeServerUrl = adModeServer;
             return new GameObject("Game").AddComponent<CytarenSdk>();
         }
 
@@ -20,6 +26,21 @@ namespace Tests {
             UnityPlayerActivity.metaData["SDK_TYPE"] = sdkType;
             UnityPlayerActivity.noAds = noAds;
             return Start();
+        }
+
+        /// <summary>
+        /// Starts an ERSANSAN build with ads and steps the frame that reads the mode of its ad-mode
+        /// server; with a null mode, no server answers.
+        /// </summary>
+        public static CytarenSdk StartErsansan(string mode) {
+            UnityPlayerActivity.serviceId = "service-1";
+            using (var server = new AdModeServer(mode ?? "")) {
+                adModeServer = server.url;
+                if (mode == null) server.Dispose();
+                var sdk = StartOnDevice("ERSANSAN");
+                Engine.Step(0.1f);
+                return sdk;
+            }
         }
 
         public static int Called(string call) {
