@@ -18,8 +18,8 @@ public class CytarenSdk : MonoBehaviour {
         }
     }
 
-    private class AndroidDialogClickNegativelistener : AndroidJavaProxy {
-        public AndroidDialogClickNegativelistener() : base("android.content.DialogInterface$OnClickListener") { }
+    private class AndroidDialogClickNegativeListener : AndroidJavaProxy {
+        public AndroidDialogClickNegativeListener() : base("android.content.DialogInterface$OnClickListener") { }
 
         public void onClick(AndroidJavaObject dialog, int which) {
         }
@@ -140,15 +140,15 @@ public class CytarenSdk : MonoBehaviour {
             WWW www = new WWW(adTypeServerUrl + "/game/getAdEnable/" + Ersansan.serviceId + "/" + Application.version);
             yield return www;
             if (www.isDone && string.IsNullOrEmpty(www.error)) {
-                int ing = -1;
-                if (!int.TryParse(www.text, out ing)) {
-                    ing = -1;
+                int adType = -1;
+                if (!int.TryParse(www.text, out adType)) {
+                    adType = -1;
                 }
                 Debug.Log("fuwuqi_id = " + Ersansan.serviceId + "==,,,www.text==" + www.text);
-                if (ing == 99) {
+                if (adType == 99) {
                     Ersansan.isShowGameAd = false;
                 }
-                Ersansan.ersansanAdType = ing;
+                Ersansan.ersansanAdType = adType;
             }
         }
     }
@@ -228,7 +228,7 @@ public class CytarenSdk : MonoBehaviour {
     /// <summary>
     /// Width and height of -1 are passed when no explicit size is wanted (see LoadBigNativeNormal).
     /// </summary>
-    void LoadBigNative(int _widht, int _height) {
+    void LoadBigNative(int _width, int _height) {
         isSimBigNativeLoaded = true;
         if (SimAdsStatus("BigNativeTop")) {
             Debug.LogError("LoadBigNative");
@@ -243,7 +243,7 @@ public class CytarenSdk : MonoBehaviour {
         }
         if (Application.platform != RuntimePlatform.Android || isNoAds) return;
 
-        object[] param = new object[2] { _widht, _height };
+        object[] param = new object[2] { _width, _height };
         UnityJo.CallStatic("loadBigNativeAd", param);
     }
 
@@ -729,7 +729,7 @@ public class CytarenSdk : MonoBehaviour {
             builder.Call<AndroidJavaObject>("setTitle", "确认退出？");
 
             builder.Call<AndroidJavaObject>("setPositiveButton", "确定", new AndroidDialogClickPositiveListener() /* instance of AndroidClickListener */);
-            builder.Call<AndroidJavaObject>("setNegativeButton", "取消", new AndroidDialogClickNegativelistener() /* instance of AndroidClickListener */);
+            builder.Call<AndroidJavaObject>("setNegativeButton", "取消", new AndroidDialogClickNegativeListener() /* instance of AndroidClickListener */);
 
             AndroidJavaObject dialog = builder.Call<AndroidJavaObject>("create");
             dialog.Call("show");
@@ -848,8 +848,8 @@ public class CytarenSdk : MonoBehaviour {
         AndroidJavaObject mContext = UnityClass.GetStatic<AndroidJavaObject>("currentActivity");
 
         AndroidJavaClass vibrator = new AndroidJavaClass("android.os.Vibrator");
-        var UnityPlayer = new AndroidJavaClass("android.content.Context");
-        string Context_VIBRATOR_SERVICE = UnityPlayer.GetStatic<string>("VIBRATOR_SERVICE");//震动：VIBRATOR_SERVICE  
+        var ContextClass = new AndroidJavaClass("android.content.Context");
+        string Context_VIBRATOR_SERVICE = ContextClass.GetStatic<string>("VIBRATOR_SERVICE");//震动：VIBRATOR_SERVICE  
         AndroidJavaObject Vibrator = mContext.Call<AndroidJavaObject>("getSystemService", Context_VIBRATOR_SERVICE);
         bool hasVibrator = Vibrator.Call<bool>("hasVibrator");
         if (hasVibrator) {
