@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Security.Cryptography;
 using System.Text;
 using System.Collections.Generic;
 
@@ -728,8 +727,8 @@ public class CytarenSdk : MonoBehaviour {
             AndroidJavaObject builder = new AndroidJavaObject("android.app.AlertDialog$Builder", mContext);
             builder.Call<AndroidJavaObject>("setTitle", "确认退出？");
 
-            builder.Call<AndroidJavaObject>("setPositiveButton", "确定", new AndroidDialogClickPositiveListener() /* instance of AndroidClickListener */);
-            builder.Call<AndroidJavaObject>("setNegativeButton", "取消", new AndroidDialogClickNegativeListener() /* instance of AndroidClickListener */);
+            builder.Call<AndroidJavaObject>("setPositiveButton", "确定", new AndroidDialogClickPositiveListener());
+            builder.Call<AndroidJavaObject>("setNegativeButton", "取消", new AndroidDialogClickNegativeListener());
 
             AndroidJavaObject dialog = builder.Call<AndroidJavaObject>("create");
             dialog.Call("show");
@@ -847,7 +846,6 @@ public class CytarenSdk : MonoBehaviour {
         AndroidJavaClass UnityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject mContext = UnityClass.GetStatic<AndroidJavaObject>("currentActivity");
 
-        AndroidJavaClass vibrator = new AndroidJavaClass("android.os.Vibrator");
         var ContextClass = new AndroidJavaClass("android.content.Context");
         string Context_VIBRATOR_SERVICE = ContextClass.GetStatic<string>("VIBRATOR_SERVICE");//震动：VIBRATOR_SERVICE  
         AndroidJavaObject Vibrator = mContext.Call<AndroidJavaObject>("getSystemService", Context_VIBRATOR_SERVICE);
@@ -863,7 +861,6 @@ public class CytarenSdk : MonoBehaviour {
         AndroidJavaClass UnityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject mContext = UnityClass.GetStatic<AndroidJavaObject>("currentActivity");
 
-        AndroidJavaClass vibrator = new AndroidJavaClass("android.os.Vibrator");
         AndroidJavaObject mVibrator = mContext.Call<AndroidJavaObject>("getSystemService", "vibrator");//震动：VIBRATOR_SERVICE  
         if (mVibrator != null) {
             mVibrator.Call("cancel");  //停止震动
